@@ -31,6 +31,7 @@ public class Scene {
 		new GameObject("Window").AddComponent<BorderlessWindow>();
 		cam = new GameObject("Camera").AddComponent<CameraControl>();
 		cam.distance = 8;
+		cam.touchZoomKoeff = 0.01f;
 		GameObject flyer = new GameObject("Flyer");
 		flyer.AddComponent<CharacterController>();
 		fly = flyer.AddComponent<FlyController>();

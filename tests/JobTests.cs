@@ -49,7 +49,7 @@ public class JobTests : SceneTest {
 	public void Job4_OneFingerOrbitsTwoFingersPinch() {
 		Frames("touch 0 0", "touch 100 0");
 		Assert.Equal(0.66, scene.cam.angleX, 4);
-		Frames("touch 0 0 100 0", "touch 0 0 101 0");
+		Frames("touch 0 0 100 0", "touch 0 0 200 0");
 		Assert.Equal(16, scene.cam.distance, 4);
 	}
 

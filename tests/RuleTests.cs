@@ -19,7 +19,9 @@ public class RuleTests : SceneTest {
 		Application.isEditor = true;
 		new Scene(640, 480);
 		dup2(saved, 1);
-		Assert.Equal("SetWindowPos hWnd 0x1, x 0, y 0, width 800, height 600, flags 0x40\n", File.ReadAllText(path));
+		string printed = File.ReadAllText(path);
+		File.Delete(path);
+		Assert.Equal("SetWindowPos hWnd 0x1, x 0, y 0, width 800, height 600, flags 0x40\n", printed);
 	}
 
 	[Fact]
