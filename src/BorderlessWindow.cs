@@ -19,8 +19,8 @@ public class BorderlessWindow : MonoBehaviour
     private static extern bool SetWindowPos(System.IntPtr hWnd, int hWndInsertAfter, int X, int Y, int cx, int cy,
         uint uFlags);
 
-    [DllImport("user32.dll", EntryPoint = "GetForegroundWindow")]
-    static extern System.IntPtr GetForegroundWindow();
+    [DllImport("user32.dll", EntryPoint = "FindWindow")]
+    static extern System.IntPtr FindWindow(string className, string windowName);
 
     void Awake()
     {
@@ -30,9 +30,9 @@ public class BorderlessWindow : MonoBehaviour
             return;
         }
 
-        // Places the foreground window at the top-left corner, sized to the full desktop
-        // resolution.
-        SetWindowPos(GetForegroundWindow(), 0, 0, 0, Screen.currentResolution.width, Screen.currentResolution.height,
-            SWP_SHOWWINDOW);
+        // Places the player's own window (titled with the product name) at the top-left corner,
+        // sized to the full desktop resolution.
+        SetWindowPos(FindWindow(null, Application.productName), 0, 0, 0, Screen.currentResolution.width,
+            Screen.currentResolution.height, SWP_SHOWWINDOW);
     }
 }
