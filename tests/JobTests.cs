@@ -3,7 +3,7 @@ using System.Diagnostics;
 using UnityEngine;
 using Xunit;
 
-// One test a job of shared/jobs.md, on the example's scene.
+// One test for each thing the scripts do, on the example's scene.
 public class JobTests : SceneTest {
 
 	static void Near(Vector3 expected, Vector3 actual) {
@@ -11,7 +11,7 @@ public class JobTests : SceneTest {
 	}
 
 	[Fact]
-	public void Job1_StartedExampleStretchesTheWindow() {
+	public void StartedExampleStretchesTheWindow() {
 		ProcessStartInfo start = new ProcessStartInfo("dotnet", "example.dll 1280 720") {
 			RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = AppContext.BaseDirectory
 		};
@@ -26,7 +26,7 @@ public class JobTests : SceneTest {
 	}
 
 	[Fact]
-	public void Job2_MouseDragOrbitsThenCoasts() {
+	public void MouseDragOrbitsThenCoasts() {
 		Frames("mouse 0 0 down", "mouse 100 0 down");
 		Assert.Equal(0.66, scene.cam.angleX, 4);
 		Frames("mouse 100 0");
@@ -35,7 +35,7 @@ public class JobTests : SceneTest {
 	}
 
 	[Fact]
-	public void Job3_ScrollZoomsAndPullsTowardCamPoint() {
+	public void ScrollZoomsAndPullsTowardCamPoint() {
 		scene.global.camPoint = new Vector3(10, 0, 0);
 		Frames("scroll -0.2");
 		Assert.Equal(7.2, scene.cam.distance, 4);
@@ -46,7 +46,7 @@ public class JobTests : SceneTest {
 	}
 
 	[Fact]
-	public void Job4_OneFingerOrbitsTwoFingersPinch() {
+	public void OneFingerOrbitsTwoFingersPinch() {
 		Frames("touch 0 0", "touch 100 0");
 		Assert.Equal(0.66, scene.cam.angleX, 4);
 		Frames("touch 0 0 100 0", "touch 0 0 200 0");
@@ -54,13 +54,13 @@ public class JobTests : SceneTest {
 	}
 
 	[Fact]
-	public void Job5_AutoOrbitTurnsByOrbitSpeed() {
+	public void AutoOrbitTurnsByOrbitSpeed() {
 		Frames("orbit on", "");
 		Assert.Equal(2 * Scene.frameTime, scene.cam.angleX, 4);
 	}
 
 	[Fact]
-	public void Job6_ResetCamera() {
+	public void ResetCamera() {
 		scene.global.camPoint = new Vector3(1, 2, 3);
 		scene.cam.distance = 3;
 		Frames("reset");
@@ -69,7 +69,7 @@ public class JobTests : SceneTest {
 	}
 
 	[Fact]
-	public void Job7_StopAllDragsClearsInertiaAndIgnoresGestures() {
+	public void StopAllDragsClearsInertiaAndIgnoresGestures() {
 		Frames("mouse 0 0 down", "mouse 100 0 down", "stop 0.05", "mouse 200 0 down", "mouse 300 0 down");
 		Assert.Equal(0.66, scene.cam.angleX, 4);
 		Frames("mouse 300 0 down", "mouse 400 0 down");
@@ -77,7 +77,7 @@ public class JobTests : SceneTest {
 	}
 
 	[Fact]
-	public void Job8_FlyAlongDirObject() {
+	public void FlyAlongDirObject() {
 		scene.cam.angleX = 90;
 		Frames("axis Vertical 1");
 		Near(new Vector3(0.1f, 0, 0), scene.fly.transform.position);
@@ -89,7 +89,7 @@ public class JobTests : SceneTest {
 	}
 
 	[Fact]
-	public void Job9_GhostPreview() {
+	public void GhostPreview() {
 		Frames("show F");
 		Modul preview = Slot('F').child;
 		Assert.True(preview.isGhost && preview.kind == "T3" && !Slot('F').isClosed());
@@ -101,7 +101,7 @@ public class JobTests : SceneTest {
 	}
 
 	[Fact]
-	public void Job10_SensorsCreateAndDeleteAutoChildren() {
+	public void SensorsCreateAndDeleteAutoChildren() {
 		Ghost auto = AddGhost(new Vector3(0, 0, 2), Slot('F'));
 		auto.isAuto = auto.isAutoDelete = true;
 		Engine.Step();
@@ -114,7 +114,7 @@ public class JobTests : SceneTest {
 	}
 
 	[Fact]
-	public void Job11_PairingAndHips() {
+	public void PairingAndHips() {
 		Modul front = ModulAt(new Vector3(0, 0, 1), 0);
 		Pass();
 		Assert.Same(front, Slot('F').child);
@@ -129,7 +129,7 @@ public class JobTests : SceneTest {
 	}
 
 	[Fact]
-	public void Job12_GhostRemoval() {
+	public void GhostRemoval() {
 		Slot('F').ShowGhost();
 		Modul preview = Slot('F').child;
 		Modul autoDeleted = Place('L');
@@ -144,7 +144,7 @@ public class JobTests : SceneTest {
 	}
 
 	[Fact]
-	public void Job13_JunctionMorphs() {
+	public void JunctionMorphs() {
 		Place('F');
 		Assert.Null(scene.junction.child);
 		Place('L');
