@@ -6,10 +6,6 @@ public class GhostMC : Ghost {
 	ModulParams childParams;
 	bool curF, curL, curR, curB;
 
-	public GhostMC() : base() {
-		
-	}
-
 	public void SetParent(Modul _parent) {
 		parent = _parent;
 		sensorF.parent = parent;
